@@ -22,7 +22,7 @@ namespace PDLayer.ModuleInfo
         /// <summary>
         /// 模组物理层字段数组大小
         /// </summary>
-        public static String[] ModuleField = new String[]{"Name", "PixelCols", "PixelRows", "DataDirectType", "DriverChipType", "DecType", "OEPolarity", "ScanType", "TotalPointInTable", "DataGroup", "PointTableData", "DataGroupSequence", "ScanABCDCode", "RGBCode", "RowsCtrlByDataGroup"};
+        public static String[] ModuleField = new String[]{"Name", "PixelCols", "PixelRows", "DataDirectType", "DriverChipType", "DecType", "OEPolarity", "ScanType", "TotalPointInTable", "DataGroup", "PointTableData", "DataGroupSequence", "ScanABCDCode", "RGBCode", "RowsCtrlByDataGroup", "Status"};
 
         /// <summary>
         /// 亮度字符

@@ -276,7 +276,7 @@ namespace PDLayer.ModuleInfo
             List<Point> pointsPerScan = null;
             if (moduleProperty.DriverChipType == ModuleChipType.Chip_LS9960)
             {
-                caculateNthPointPerScanRegular(moduleProperty, out pointsPerScan, point, true, null);
+                caculateNthPointPerScanRegular(moduleProperty, out pointsPerScan, point, true, moduleProperty.ScanABCDCode);
             }
             else
             {

@@ -136,7 +136,7 @@ namespace PDLayer.ModuleInfo
                 itemInfo.PixelRows = dlmdHandleType;
 
                 itemInfo.DataDirectType = (ModuleDataDirectionType)Enum.Parse(typeof(ModuleDataDirectionType), szValue[3]);//DataDirectType
-                itemInfo.DriverChipType = (ModuleChipType)Enum.Parse(typeof(ModuleChipType), szValue[4]);//DriverChipType
+                itemInfo.DriverChipType = new ModuleChipType(ChipCommon.Model.ArrayChipMarker.Instance.GetChipInfo().FirstOrDefault(x => "Chip_" + x.ChipDisplayName == szValue[4]).ChipCode);//DriverChipType
                 itemInfo.DecType = (ModuleDecodeType)Enum.Parse(typeof(ModuleDecodeType), szValue[5]);//DecType
                 itemInfo.OEPolarity = (ModuleOEPolarityType)Enum.Parse(typeof(ModuleOEPolarityType), szValue[6]);
                 itemInfo.ScanType = (ModuleScanType)Enum.Parse(typeof(ModuleScanType), szValue[7]);
