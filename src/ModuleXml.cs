@@ -326,7 +326,7 @@ namespace PDLayer.ModuleInfo
         /// <returns>返回得到的byte[]</returns>
         private byte[] StringConverByte(string strByte)
         {
-            string[] strSplit = strByte.Split(Sep);
+            string[] strSplit = strByte.Length == 0 ? new string[0] : strByte.Split(Sep);
 
             byte[] bReturn = new byte[strSplit.Length];
             for (int i = 0; i < strSplit.Length; i++)
@@ -349,7 +349,7 @@ namespace PDLayer.ModuleInfo
         /// <returns>返回布尔值</returns>
         private bool ByteEqual(byte[] newByte, byte[] oldByte)
         {
-            if (newByte.Length != oldByte.Length)
+            if ((newByte?.Length ?? 0) != (oldByte?.Length ?? 0))
                 return false;
             else
             {
@@ -375,7 +375,7 @@ namespace PDLayer.ModuleInfo
         {
             string dir = Path.GetDirectoryName(fileName);
 
-            if (!Directory.Exists(dir))
+            if (!string.IsNullOrEmpty(dir) && !Directory.Exists(dir))
             {
                 Directory.CreateDirectory(dir);
             }
@@ -919,7 +919,7 @@ namespace PDLayer.ModuleInfo
         /// <returns>返回得到的byte[]</returns>
         public static byte[] StringConverByte(string strByte)
         {
-            string[] strSplit = strByte.Split(Sep);
+            string[] strSplit = strByte.Length == 0 ? new string[0] : strByte.Split(Sep);
 
             byte[] bReturn = new byte[strSplit.Length];
             for (int i = 0; i < strSplit.Length; i++)
@@ -961,7 +961,7 @@ namespace PDLayer.ModuleInfo
         /// <returns>返回得到的int[]</returns>
         public static int[] StringConverInt(string strInt)
         {
-            string[] strSplit = strInt.Split(Sep);
+            string[] strSplit = strInt.Length == 0 ? new string[0] : strInt.Split(Sep);
 
             int[] iReturn = new int[strSplit.Length];
             for (int i = 0; i < strSplit.Length; i++)

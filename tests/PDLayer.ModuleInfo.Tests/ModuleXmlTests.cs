@@ -62,6 +62,15 @@ namespace PDLayer.ModuleInfo.Tests
             Assert.True(library.RemoveModuleItem(second));
             Assert.False(library.RemoveModuleItem(second));
 
+            // 空或null的数组原样读回，仍能按内容删除
+            LEDModuleObject empty = TestModules.Regular("D");
+            empty.RGBCode = new byte[0];
+            empty.RowsCtrlByDataGroup = null;
+            Assert.True(library.AddModuleItem(empty));
+            Assert.True(library.GetModuleItem(1, ref item));
+            Assert.Equal((0, 0), (item.RGBCode.Length, item.RowsCtrlByDataGroup.Length));
+            Assert.True(library.RemoveModuleItem(empty));
+
             ModuleXml reopened = new ModuleXml(file, XmlFile.XmlFileFlag.Open, out bool opened);
             Assert.True(opened);
             Assert.Equal("LED", reopened.Tag);
@@ -105,6 +114,11 @@ namespace PDLayer.ModuleInfo.Tests
             LEDModuleObject fromBytes = new LEDModuleObject();
             Assert.True(ModuleXml.DeserializeXml(File.ReadAllBytes(file), ref fromBytes));
 
+            // 不带文件夹的文件名保存在当前目录
+            string plainName = "P10-" + Guid.NewGuid() + ".xml";
+            Assert.True(ModuleXml.SerialToXml(plainName, module));
+            File.Delete(plainName);
+
             foreach (LEDModuleObject read in new[] { fromFile, fromBytes })
             {
                 Assert.Equal((module.Name, (int)module.DriverChipType, module.DriverTypePro, module.ScanType, module.ScreenDriverType, module.IsIrRegular, module.Version),
@@ -113,6 +127,7 @@ namespace PDLayer.ModuleInfo.Tests
                 Assert.Equal(module.NewScanABCDCode, read.NewScanABCDCode);
                 Assert.Equal(module.StartPositionOfDataGroup, read.StartPositionOfDataGroup);
                 Assert.Equal(module.ChannelData, read.ChannelData);
+                Assert.Empty(read.SerialRGBCode);
                 Assert.Equal(module.DataGroupDriverChipNumPairArray, read.DataGroupDriverChipNumPairArray);
                 Assert.Equal(module.IrregularPointInfoArray.Select(p => (p.DataGroup, p.ScanNo, p.Position, p.X, p.Y)),
                     read.IrregularPointInfoArray.Select(p => (p.DataGroup, p.ScanNo, p.Position, p.X, p.Y)));

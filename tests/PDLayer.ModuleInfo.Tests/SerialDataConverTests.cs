@@ -10,6 +10,8 @@ namespace PDLayer.ModuleInfo.Tests
             Assert.Equal("", SerialDataConver.ByteConverToString(null));
             Assert.Equal("3-1000", SerialDataConver.IntConverToString(new[] { 3, 1000 }));
             Assert.Equal(new[] { 3, 1000, 0 }, SerialDataConver.StringConverInt("3-1000-"));
+            Assert.Empty(SerialDataConver.StringConverByte(""));
+            Assert.Empty(SerialDataConver.StringConverInt(""));
         }
 
         [Fact]
