@@ -119,21 +119,21 @@ namespace PDLayer.ModuleInfo
             {
                 itemInfo.Name = szValue[0];
 
-                int dHandle;
-                if (!int.TryParse(szValue[1], out dHandle))
+                int nPixelCols;
+                if (!int.TryParse(szValue[1], out nPixelCols))
                 {
                     Trace.Write("GetModuleItem:PixelCols转换失败！");
                     return false;
                 }
-                itemInfo.PixelCols = dHandle;
+                itemInfo.PixelCols = nPixelCols;
 
-                int dlmdHandleType;
-                if (!int.TryParse(szValue[2], out dlmdHandleType))
+                int nPixelRows;
+                if (!int.TryParse(szValue[2], out nPixelRows))
                 {
                     Trace.Write("GetModuleItem:PixelRows转换失败！");
                     return false;
                 }
-                itemInfo.PixelRows = dlmdHandleType;
+                itemInfo.PixelRows = nPixelRows;
 
                 itemInfo.DataDirectType = (ModuleDataDirectionType)Enum.Parse(typeof(ModuleDataDirectionType), szValue[3]);//DataDirectType
                 itemInfo.DriverChipType = new ModuleChipType(ChipCommon.Model.ArrayChipMarker.Instance.GetChipInfo().FirstOrDefault(x => "Chip_" + x.ChipDisplayName == szValue[4]).ChipCode);//DriverChipType
@@ -142,13 +142,13 @@ namespace PDLayer.ModuleInfo
                 itemInfo.ScanType = (ModuleScanType)Enum.Parse(typeof(ModuleScanType), szValue[7]);
                 itemInfo.Status = (ModuleStatusType)Enum.Parse(typeof(ModuleStatusType), szValue[15]);
 
-                int nFileName;
-                if (!int.TryParse(szValue[8], out nFileName))//计算总点数区域
+                int nTotalPointInTable;
+                if (!int.TryParse(szValue[8], out nTotalPointInTable))//计算总点数区域
                 {
                     Trace.Write("GetModuleItem:TotalPointInTable转换失败！");
                     return false;
                 }
-                itemInfo.TotalPointInTable = nFileName;
+                itemInfo.TotalPointInTable = nTotalPointInTable;
 
 
                 byte bDataGroup;
@@ -166,10 +166,10 @@ namespace PDLayer.ModuleInfo
                 itemInfo.RGBCode = StringConverByte(szValue[13]);//RGB
                 itemInfo.RowsCtrlByDataGroup = StringConverByte(szValue[14]);
             }
-            catch (Exception easy)
+            catch (Exception e)
             {
 
-                Trace.Write("GetModuleItem异常：" + easy.Message);
+                Trace.Write("GetModuleItem异常：" + e.Message);
                 return false;
             }
             return true;
