@@ -595,9 +595,7 @@ namespace PDLayer.ModuleInfo
                     }
                     else if (reader.IsStartElement("LineBias"))
                     {
-                        int value = reader.ReadElementContentAsInt();
-
-                        this.LineBias = value;
+                        this.LineBias = reader.ReadElementContentAsInt();
                     }
                     else if (reader.IsStartElement("PixelCols"))
                     {
@@ -668,8 +666,7 @@ namespace PDLayer.ModuleInfo
                     }
                     else if (reader.IsStartElement("ChipMinLawRepeatNumber"))
                     {
-                        int value = reader.ReadElementContentAsInt();
-                        this.ChipMinLawRepeatNumber= value;
+                        this.ChipMinLawRepeatNumber = reader.ReadElementContentAsInt();
                     }
                     else if (reader.IsStartElement("ChannelEnableData"))
                     {
@@ -879,7 +876,7 @@ namespace PDLayer.ModuleInfo
         {
             if (string.IsNullOrEmpty(nodeName))
                 return "";
-            return item.Element(nodeName) == null ? "" : item.Element(nodeName).Value.ToString();
+            return item.Element(nodeName) == null ? "" : item.Element(nodeName).Value;
         }
     }//class end
 
