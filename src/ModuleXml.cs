@@ -23,8 +23,8 @@ namespace PDLayer.ModuleInfo
         #region 字段及属性
 
         private int[] _scaleIndex = new int[2];
-        private string[] _ModuleName = new string[16];
-        private string[] _ModuleValue = new string[16];
+        private string[] _ModuleName = new string[CommonData.ModuleField.Length];
+        private string[] _ModuleValue = new string[CommonData.ModuleField.Length];
 
         private const string TagTitle = "Tag";
 
@@ -71,7 +71,7 @@ namespace PDLayer.ModuleInfo
         {
             this._szScales[0] = "Config";
             this._szScales[1] = "Module";
-            for (int i = 0; i < 16; i++)
+            for (int i = 0; i < CommonData.ModuleField.Length; i++)
             {
                 _ModuleName[i] = CommonData.ModuleField[i];  
             }
@@ -109,7 +109,7 @@ namespace PDLayer.ModuleInfo
                 {
                     return false;
                 }
-                if (count < 16) //如果有一项缺失,则此模组信息为非法信息,不添加
+                if (count < CommonData.ModuleField.Length) //如果有一项缺失,则此模组信息为非法信息,不添加
                 {
                     return false;
                 }
@@ -235,7 +235,7 @@ namespace PDLayer.ModuleInfo
 
                 _ModuleValue[15] = moduleProperty.Status.ToString();//类型
 
-                return InsertXmlScaleElement(1, _scaleIndex, 16, _ModuleName, _ModuleValue);
+                return InsertXmlScaleElement(1, _scaleIndex, CommonData.ModuleField.Length, _ModuleName, _ModuleValue);
             }
         }
 
