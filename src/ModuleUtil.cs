@@ -87,7 +87,7 @@ namespace PDLayer.ModuleInfo
             }
 
             //查找X或Y为-5的点
-            int index = moduleProperty.IrregularPointInfoArray.ToList().FindIndex(item => item.X == -5 || item.Y == -5);
+            int index = moduleProperty.IrregularPointInfoArray.ToList().FindIndex(item => item.X == ModuleDrawConstant.INVALID_POINT_X || item.Y == ModuleDrawConstant.INVALID_POINT_Y);
 
             //查找到值为-5，代表未设置异形点状态
             //否则模块状态正常
@@ -140,12 +140,12 @@ namespace PDLayer.ModuleInfo
             }
             int chipIdxOfWholeMod = 0;
             byte chipIdx = 0;
-            Nova.DMLayer.Common.ModuleChipType.ConvertGroupChipId((int)moduleProperty.DriverChipType, moduleProperty.DriverTypePro, ref chipIdxOfWholeMod, ref chipIdx);
-            int iChipChannel = ModuleHelper.GetChipChannelCnt((ModuleChipType)chipIdxOfWholeMod);
+            Nova.DMLayer.Common.ModuleChipType.ConvertGroupChipId(moduleProperty.DriverChipType, moduleProperty.DriverTypePro, ref chipIdxOfWholeMod, ref chipIdx);
+            int iChipChannel = ModuleHelper.GetChipChannelCnt(chipIdxOfWholeMod);
 
 
-            if (moduleProperty.DriverChipType == (ModuleChipType)ModuleChipType.Chip_5638 || moduleProperty.DriverChipType == (ModuleChipType)ModuleChipType.Chip_5638_AS
-                      || moduleProperty.DriverChipType == (ModuleChipType)ModuleChipType.Chip_5639)
+            if (moduleProperty.DriverChipType == ModuleChipType.Chip_5638 || moduleProperty.DriverChipType == ModuleChipType.Chip_5638_AS
+                      || moduleProperty.DriverChipType == ModuleChipType.Chip_5639)
             {
                 //5638是3合1的异形模块
                 if (moduleProperty.DriverChipDesc != null && moduleProperty.DriverChipDesc == "5639_3IN1_XM")
@@ -902,8 +902,7 @@ namespace PDLayer.ModuleInfo
         //获取前后数据组与第一个数据组的点的偏移数
         private static int getStartPositionOfDataGroupDiff(LEDModuleObject moduleProperty, int nIndex)
         {
-            int diff = moduleProperty.StartPositionOfDataGroup[nIndex] - moduleProperty.StartPositionOfDataGroup[0];
-            return diff;
+            return moduleProperty.StartPositionOfDataGroup[nIndex] - moduleProperty.StartPositionOfDataGroup[0];
         }
 
         //寻找对应点组信息
