@@ -349,7 +349,9 @@ namespace PDLayer.ModuleInfo
         /// <returns>返回布尔值</returns>
         private bool ByteEqual(byte[] newByte, byte[] oldByte)
         {
-            if ((newByte?.Length ?? 0) != (oldByte?.Length ?? 0))
+            newByte = newByte ?? new byte[0];
+            oldByte = oldByte ?? new byte[0];
+            if (newByte.Length != oldByte.Length)
                 return false;
             else
             {
